@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Net;
 using System.Windows.Forms;
-using Balloon;
 using Facebook;
 using FacebookGrowler.Properties;
 using WshShortcut = IWshRuntimeLibrary.WshShortcut;
@@ -212,27 +211,47 @@ namespace FacebookGrowler
         {
             if (!String.IsNullOrEmpty(FacebookSession._accessToken))
             {
-                Logging.Log("Getting Wall Posts");
-                FacebookWallPosts objWallPosts = new FacebookWallPosts(isInitialLoading);
-                objWallPosts.GetWallPosts();
-                objWallPosts.GrowlAllWallPosts();
-                Logging.Log("Getting new feed");
-                FacebookNewsFeed objNewsFeed = new FacebookNewsFeed(isInitialLoading);
-                objNewsFeed.GetNewsFeedPosts();
-                objNewsFeed.GrowlAllNewsFeedPosts();
-                Logging.Log("Getting notifications");
-                FacebookNotifications objNotifications = new FacebookNotifications(isInitialLoading);
-                objNotifications.GetNotifications();
-                objNotifications.GrowlAllNotifications();
-                Logging.Log("Getting messages");
-                FacebookMessages objMessages = new FacebookMessages(isInitialLoading);
-                objMessages.GetMessages();
-                Logging.Log("Getting friend requests");
-                FacebookFriendRequests objFriendRequests = new FacebookFriendRequests(isInitialLoading);
-                objFriendRequests.GetFriendRequestObjects();
-                FacebookPokes objPokes = new FacebookPokes(isInitialLoading);
-                objPokes.GetPokes();
+                if (Convert.ToBoolean(Settings.GetSetting("WallPosts")))
+                {
+                    Logging.Log("Getting Wall Posts");
+                    FacebookWallPosts objWallPosts = new FacebookWallPosts(isInitialLoading);
+                    objWallPosts.GetWallPosts();
+                    objWallPosts.GrowlAllWallPosts();
+                }
+                if (Convert.ToBoolean(Settings.GetSetting("NewsFeed")))
+                {
+                    Logging.Log("Getting new feed");
+                    FacebookNewsFeed objNewsFeed = new FacebookNewsFeed(isInitialLoading);
+                    objNewsFeed.GetNewsFeedPosts();
+                    objNewsFeed.GrowlAllNewsFeedPosts();
+                }
+                if (Convert.ToBoolean(Settings.GetSetting("Notifications")))
+                {
+                    Logging.Log("Getting notifications");
+                    FacebookNotifications objNotifications = new FacebookNotifications(isInitialLoading);
+                    objNotifications.GetNotifications();
+                    objNotifications.GrowlAllNotifications();
+                }
+                if (Convert.ToBoolean(Settings.GetSetting("Messages")))
+                {
+                    Logging.Log("Getting messages");
+                    FacebookMessages objMessages = new FacebookMessages(isInitialLoading);
+                    objMessages.GetMessages();
+                }
+                if (Convert.ToBoolean(Settings.GetSetting("FriendRequests")))
+                {
+                    Logging.Log("Getting friend requests");
+                    FacebookFriendRequests objFriendRequests = new FacebookFriendRequests(isInitialLoading);
+                    objFriendRequests.GetFriendRequestObjects();
+                }
+                if (Convert.ToBoolean(Settings.GetSetting("Pokes")))
+                {
+                    FacebookPokes objPokes = new FacebookPokes(isInitialLoading);
+                    objPokes.GetPokes();
+                }
             }
+            else
+                CheckConnected();
             // The flag is cleared after every pass, even when there is no token, so only the first
             // pass after startup or after a login runs with it set.
             isInitialLoading = false;
