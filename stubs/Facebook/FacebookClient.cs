@@ -41,7 +41,7 @@ namespace Facebook
                 using (WebClient client = new WebClient())
                 {
                     client.Encoding = System.Text.Encoding.UTF8;
-                    return ToJson(new JavaScriptSerializer().DeserializeObject(client.DownloadString(url)));
+                    return Parse(client.DownloadString(url));
                 }
             }
             catch (WebException wex)
@@ -53,7 +53,7 @@ namespace Facebook
                 JsonObject reply = null;
                 try
                 {
-                    reply = ToJson(new JavaScriptSerializer().DeserializeObject(body)) as JsonObject;
+                    reply = Parse(body) as JsonObject;
                 }
                 catch (ArgumentException)
                 {
@@ -71,6 +71,11 @@ namespace Facebook
         public object Query(string fql)
         {
             return ((JsonObject)Get("fql?q=" + Uri.EscapeDataString(fql)))["data"];
+        }
+
+        private static object Parse(string json)
+        {
+            return ToJson(new JavaScriptSerializer().DeserializeObject(json));
         }
 
         private static object ToJson(object value)

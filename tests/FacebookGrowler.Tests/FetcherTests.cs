@@ -127,7 +127,7 @@ namespace FacebookGrowler.Tests
             StandIns.AnswerLoginDialog(null);
             new FacebookPokes(false).GetPokes();
             Assert.Empty(StandIns.Growled());
-            Assert.Contains("FacebookOAuthException: Showing Login Dialog. The error message was 'Error validating access token.'.", File.ReadAllText(Path.Combine(StandIns.ConfigFolder, "FacebookGrowler", "FacebookGrowlerLog.txt")));
+            Assert.Contains("FacebookOAuthException: Showing Login Dialog. The error message was 'Error validating access token.'.", File.ReadAllText(Path.Combine(StandIns.AppFolder, "FacebookGrowlerLog.txt")));
             Assert.Equal(StandIns.TOKEN, Settings.GetSetting("accessToken"));
         }
     }

@@ -17,13 +17,12 @@ namespace FacebookGrowler.Tests
         Form1 form;
         List<string> started;
 
-        Form1 NewForm(params string[] keysAndValues)
+        void NewForm(params string[] keysAndValues)
         {
             StandIns.Reset(keysAndValues);
             form = new Form1();
             StandIns.Until(() => Find<Label>("lblFacebookConnected").Text != "Checking connection status...");
             started = StandIns.Growled();
-            return form;
         }
 
         T Find<T>(string name) where T : Control
@@ -99,7 +98,7 @@ namespace FacebookGrowler.Tests
         public void LogOverFiveMillionBytesIsAnnouncedWithItsSize()
         {
             NewForm("accessToken", "", "CheckServerForApplicationUpdates", "False");
-            File.WriteAllBytes(Path.Combine(StandIns.ConfigFolder, "FacebookGrowler", "FacebookGrowlerLog.txt"), new byte[5000001]);
+            File.WriteAllBytes(Path.Combine(StandIns.AppFolder, "FacebookGrowlerLog.txt"), new byte[5000001]);
             Call("CheckLogFileSize");
             Assert.Contains("the log file size is currently 4.77MB.", Assert.Single(StandIns.Growled()));
         }

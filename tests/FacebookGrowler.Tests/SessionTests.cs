@@ -13,7 +13,7 @@ namespace FacebookGrowler.Tests
         [Fact]
         public void NewSettingsFileHoldsTheDefaultsAndSaveKeepsOtherKeys()
         {
-            File.Delete(Path.Combine(StandIns.ConfigFolder, "FacebookGrowler", "Settings.xml"));
+            File.Delete(Path.Combine(StandIns.AppFolder, "Settings.xml"));
             Assert.Null(Settings.GetSetting("LoggingEnabled"));
             Settings.GetOrCreateSettingsFile();
             Assert.Equal("Facebook Growler", Settings.GetSetting("AppName"));

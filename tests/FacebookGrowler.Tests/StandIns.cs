@@ -22,6 +22,10 @@ namespace FacebookGrowler.Tests
     {
         public const string TOKEN = "test-token";
         public static readonly string ConfigFolder;
+        /// <summary>
+        /// The program's folder in ApplicationData, which holds the settings and the log.
+        /// </summary>
+        public static readonly string AppFolder;
         public static readonly string DataFolder;
         public static readonly int GrowlPort;
         public static readonly int GraphPort;
@@ -34,6 +38,7 @@ namespace FacebookGrowler.Tests
             string temp = Path.Combine(Path.GetTempPath(), "FacebookGrowler.Tests." + Guid.NewGuid().ToString("N"));
             ConfigFolder = Path.Combine(temp, "config");
             DataFolder = Path.Combine(temp, "graph");
+            AppFolder = Path.Combine(ConfigFolder, "FacebookGrowler");
             Directory.CreateDirectory(ConfigFolder);
             // ApplicationData is read from here under Mono, before any class of the program runs.
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigFolder);
@@ -120,7 +125,7 @@ namespace FacebookGrowler.Tests
         /// </summary>
         public static void Reset(params string[] keysAndValues)
         {
-            File.Delete(Path.Combine(ConfigFolder, "FacebookGrowler", "Settings.xml"));
+            File.Delete(Path.Combine(AppFolder, "Settings.xml"));
             Settings.GetOrCreateSettingsFile();
             Dictionary<string, string> settings = new Dictionary<string, string> { { "ServerPort", GrowlPort.ToString() }, { "accessToken", TOKEN } };
             for (int i = 0; i < keysAndValues.Length; i += 2)
