@@ -19,9 +19,9 @@ namespace FacebookGrowler
         private const string GRAPH_ADDRESS = "/me/pokes";
 
         /// <summary>
-        /// Notifications go out under this name, matching the FACEBOOK_MESSAGE registration.
+        /// Notifications go out under this name, the registered POKES type.
         /// </summary>
-        public const string notificationType = "Facebook Message";
+        public const string notificationType = FacebookNotificationType.POKES;
 
         //Variables for growling control
         private const short QUEUE_SIZE = 100;

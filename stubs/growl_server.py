@@ -18,10 +18,14 @@ def read_block(rfile):
     """Reads header lines up to an empty line; returns them as a dict in their order."""
     headers = {}
     while True:
-        line = rfile.readline()
-        if not line:
-            raise EOFError
-        line = line.decode("utf-8").rstrip("\r\n")
+        line = b""
+        # A header line ends in CR LF; a bare LF before it stays in the value as a line break.
+        while not line.endswith(b"\r\n"):
+            part = rfile.readline()
+            if not part:
+                raise EOFError
+            line += part
+        line = line[:-2].decode("utf-8")
         if not line:
             return headers
         name, _, value = line.partition(":")

@@ -115,7 +115,7 @@ namespace FacebookGrowler.Tests
             for (int pass = 0; pass < 2; pass++)
             {
                 new FacebookPokes(false).GetPokes();
-                Assert.Equal(pass == 0 ? new[] { "NOTIFY Facebook Message | Gus Hill poked you |  | icon: https://graph.facebook.com/202/picture?access_token=" + StandIns.TOKEN + " | callback: http://www.facebook.com/profile.php?id=202" } : new string[0], StandIns.Growled());
+                Assert.Equal(pass == 0 ? new[] { "NOTIFY Facebook Pokes | Gus Hill poked you |  | icon: https://graph.facebook.com/202/picture?access_token=" + StandIns.TOKEN + " | callback: http://www.facebook.com/profile.php?id=202" } : new string[0], StandIns.Growled());
             }
         }
 

@@ -100,7 +100,7 @@ namespace FacebookGrowler.Tests
             NewForm("accessToken", "", "CheckServerForApplicationUpdates", "False");
             File.WriteAllBytes(Path.Combine(StandIns.AppFolder, "FacebookGrowlerLog.txt"), new byte[5000001]);
             Call("CheckLogFileSize");
-            Assert.Contains("the log file size is currently 4.77MB.", Assert.Single(StandIns.Growled()));
+            Assert.Equal(new[] { "NOTIFY Application Update | Log file size is growing | Logging is enabled and the log file size is currently 4.77MB.\\nThe log file is located at " + StandIns.ConfigFolder + @"\FacebookGrowler\FacebookGrowlerLog.txt" + ".\\nClick here to open the logfile folder. | icon:  | callback: file:////" + StandIns.AppFolder }, StandIns.Growled());
         }
     }
 }
