@@ -3,7 +3,7 @@
 # stand-ins when the program exits. Build first with `dotnet build`.
 set -u
 cd "$(dirname "$0")"
-python3 stubs/growl_server.py --port 23053 &
+python3 stubs/growl_server.py --port 23053 --registrations "${XDG_CONFIG_HOME:-$HOME/.config}/growl_server/registrations.json" &
 growl=$!
 python3 stubs/graph_server.py stubs/graph-data --port 8086 &
 graph=$!

@@ -1,17 +1,22 @@
 #!/usr/bin/env python3
 """Stand-in for Growl for Windows: reads GNTP/1.0 REGISTER and NOTIFY messages and prints one line each.
 
-A NOTIFY for an application or type not registered since start, or a key hash that does not
-match --password, is answered with an error and printed as REFUSED.
-Usage: python3 stubs/growl_server.py [--port 23053] [--password P]
+A NOTIFY for an application or type not registered, or a key hash that does not match
+--password, is answered with an error and printed as REFUSED. Registrations are kept in memory,
+or, with --registrations FILE, loaded from FILE at start and written back to it as JSON after
+each REGISTER, so that they last across restarts as Growl's do.
+Usage: python3 stubs/growl_server.py [--port 23053] [--password P] [--registrations FILE]
 """
 import argparse
 import hashlib
+import json
+import os
 import socketserver
 
 RESOURCE = "x-growl-resource://"
 registered = {}
 password = ""
+registrations_file = None
 
 
 def read_block(rfile):
@@ -67,6 +72,10 @@ class GntpHandler(socketserver.StreamRequestHandler):
         elif message_type == "REGISTER":
             registered[app] = [block.get("Notification-Name", "") for block in blocks[1:]]
             print("REGISTER %s: %s" % (app, ", ".join(registered[app])), flush=True)
+            if registrations_file:
+                os.makedirs(os.path.dirname(os.path.abspath(registrations_file)), exist_ok=True)
+                with open(registrations_file, "w") as file:
+                    json.dump(registered, file)
         elif message_type == "NOTIFY":
             if app not in registered:
                 error = ("401", "UNKNOWN_APPLICATION " + app)
@@ -90,12 +99,17 @@ class GntpHandler(socketserver.StreamRequestHandler):
 
 
 def main():
-    global password
+    global password, registrations_file
     parser = argparse.ArgumentParser(description=__doc__.splitlines()[0])
     parser.add_argument("--port", type=int, default=23053)
     parser.add_argument("--password", default="")
+    parser.add_argument("--registrations")
     args = parser.parse_args()
     password = args.password
+    registrations_file = args.registrations
+    if registrations_file and os.path.exists(registrations_file):
+        with open(registrations_file) as file:
+            registered.update(json.load(file))
     socketserver.ThreadingTCPServer.allow_reuse_address = True
     socketserver.ThreadingTCPServer(("127.0.0.1", args.port), GntpHandler).serve_forever()
 
