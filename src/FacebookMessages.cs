@@ -122,10 +122,10 @@ namespace FacebookGrowler
                             {
                                 // and there are newer messages
                                 Logging.Log("Adding a new reply to an existing thread");
-                                // The stored count is passed as the start index into the comments
-                                // data, so only comments from that position on pop up.
+                                // The comments data holds the newest replies, so the new ones are
+                                // its last (lastMessageNumber - stored count) entries.
                                 if (!isInitialLoading)
-                                    GetNewMessagesFromJsonObject(fjo, lastMessageSeenInThread[threadId]);
+                                    GetNewMessagesFromJsonObject(fjo, Math.Max(0, ((JsonArray)comments["data"]).Count - (lastMessageNumber - lastMessageSeenInThread[threadId])));
                                 // update the dictionary entry
                                 lastMessageSeenInThread[threadId] = lastMessageNumber;
                             }

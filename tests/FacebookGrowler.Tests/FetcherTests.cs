@@ -93,6 +93,12 @@ namespace FacebookGrowler.Tests
                     "NOTIFY Facebook Message | New message reply from Ann Smith | See you then. | icon: (image) | callback: ",
                     "NOTIFY Facebook Message | New message thread from Carl Jones | Are you coming? | icon: (image) | callback: " } : new string[0], StandIns.Growled());
             }
+
+            // Once the thread outgrows the page, the page holds only its newest replies.
+            string comment3 = "{'id': '" + thread + "_3', 'from': {'id': '200', 'name': 'Ann Smith'}, 'message': 'Bring the tickets.'}";
+            StandIns.Graph("me/inbox.json", "{'data': [" + start + comment2 + ", " + comment3 + paging + "3'}}}]}");
+            new FacebookMessages(false).GetMessages();
+            Assert.Equal(new[] { "NOTIFY Facebook Message | New message reply from Ann Smith | Bring the tickets. | icon: (image) | callback: " }, StandIns.Growled());
         }
 
         [Fact]
