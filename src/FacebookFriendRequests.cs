@@ -19,7 +19,7 @@ namespace FacebookGrowler
         /// </summary>
         private const string GRAPH_ADDRESS = "SELECT uid_from, time, message FROM friend_request WHERE uid_to = me()";
 
-        public const string notificationType = "Friend Request";
+        public const string notificationType = FacebookNotificationType.FRIEND_REQUEST;
 
         //Variables for growling control
         private const short QUEUE_SIZE = 100;

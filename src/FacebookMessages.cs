@@ -17,7 +17,7 @@ namespace FacebookGrowler
     internal class FacebookMessages
     {
         private const string GRAPH_ADDRESS = "/me/inbox";
-        public const string notificationType = "Facebook Message";
+        public const string notificationType = FacebookNotificationType.FACEBOOK_MESSAGE;
         private const short QUEUE_SIZE = 100;
 
         private bool isInitialLoading;

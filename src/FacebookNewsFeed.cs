@@ -15,7 +15,7 @@ namespace FacebookGrowler
     class FacebookNewsFeed
     {
         private const string GRAPH_ADDRESS = "/me/home";
-        public const string notificationType = "Facebook News Feed Posting";
+        public const string notificationType = FacebookNotificationType.NEWS_FEED;
 
         //Variables for growling control
         const short QUEUE_SIZE = 100;

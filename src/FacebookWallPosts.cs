@@ -16,7 +16,7 @@ namespace FacebookGrowler
     {
         private const string GRAPH_ADDRESS = "/me/feed";
 
-        public const string notificationType = "Facebook Wall Post";
+        public const string notificationType = FacebookNotificationType.WALL_POST;
 
         //Variables for growling control
         const short QUEUE_SIZE = 100;

@@ -192,7 +192,7 @@ namespace FacebookGrowler
                     pkg.title = "Log file size is growing";
                     pkg.message = "Logging is enabled and the log file size is currently " + String.Format(new FileSizeFormatProvider(), "{0:fs}", size) + ".\n\rThe log file is located at " + Logging._logFile + ".\n\r\rClick here to open the logfile folder.";
                     pkg.link = "file:////" + fInfo.DirectoryName;
-                    pkg.notificationType = "Application Update";
+                    pkg.notificationType = FacebookNotificationType.APP_UPDATE;
                     Growler.SendGrowl(pkg);
                 }
             }
@@ -271,7 +271,7 @@ namespace FacebookGrowler
             try
             {
                 Growler.GrowlMessagePackage pkg = new Growler.GrowlMessagePackage();
-                pkg.notificationType = "Application Update";
+                pkg.notificationType = FacebookNotificationType.APP_UPDATE;
                 System.Net.WebClient wc = new System.Net.WebClient();
                 string url = UPDATE_CHECKER_URL + "?app_name=" + Application.ProductName;
                 string xml_data = wc.DownloadString(url);
