@@ -15,9 +15,9 @@ namespace FacebookGrowler
     internal class FacebookFriendRequests
     {
         /// <summary>
-        /// This is a query run through Query, not a graph path.
+        /// The FQL query run through Query.
         /// </summary>
-        private const string GRAPH_ADDRESS = "SELECT uid_from, time, message FROM friend_request WHERE uid_to = me()";
+        private const string FQL_QUERY = "SELECT uid_from, time, message FROM friend_request WHERE uid_to = me()";
 
         public const string notificationType = FacebookNotificationType.FRIEND_REQUEST;
 
@@ -48,7 +48,7 @@ namespace FacebookGrowler
                 dynamic friendRequestsArray = null;
                 try
                 {
-                    friendRequestsArray = session.Query(GRAPH_ADDRESS);
+                    friendRequestsArray = session.Query(FQL_QUERY);
                 }
                 catch (System.Net.WebException wex)
                 {
@@ -67,21 +67,21 @@ namespace FacebookGrowler
                     //complex (dynamic) object.
                     foreach (JsonObject friendRequest in friendRequestsArray)
                     {
-                        var friendRequestId = (string)friendRequest["uid_from"];
+                        var fromId = (string)friendRequest["uid_from"];
                         var time = (string)friendRequest["time"];
 
                         //get info about person with this ID
-                        IDictionary<string, object> userInfo = (IDictionary<string, object>)session.Get(friendRequestId);
+                        IDictionary<string, object> userInfo = (IDictionary<string, object>)session.Get(fromId);
 
                         //send growl
                         GrowlMessagePackage gmp = new GrowlMessagePackage();
 
 
-                        gmp.icon = "https://graph.facebook.com/" + friendRequestId + "/picture?access_token=" + FacebookSession._accessToken;
+                        gmp.icon = "https://graph.facebook.com/" + fromId + "/picture?access_token=" + FacebookSession._accessToken;
                         // The key is sender plus time, so the same sender asking again later
                         // counts as new.
-                        gmp.id = friendRequestId + "_" + time;
-                        gmp.link = "http://www.facebook.com/profile.php?id=" + friendRequestId;
+                        gmp.id = fromId + "_" + time;
+                        gmp.link = "http://www.facebook.com/profile.php?id=" + fromId;
                         gmp.title = notificationType;
                         gmp.notificationType = notificationType;
                         // The time is Unix seconds converted to local time for display.
@@ -130,10 +130,10 @@ namespace FacebookGrowler
                     notification.Icon = gmp.icon;
 
                 //Don't growl at the loading stage. Otherwise you'd be in for a growl-bang! ha ha ha 
-                Boolean skipFriendsRequestGrowlAtReload = Convert.ToBoolean(FacebookGrowler.Settings.GetSetting("GrowlFriendRequestsOnStartup"));
+                Boolean growlOnStartup = Convert.ToBoolean(FacebookGrowler.Settings.GetSetting("GrowlFriendRequestsOnStartup"));
                 // Setting GrowlFriendRequestsOnStartup to true shows requests even on the first
-                // load, despite the variable's name.
-                if ((!isInitialLoading) || (skipFriendsRequestGrowlAtReload))
+                // load.
+                if ((!isInitialLoading) || (growlOnStartup))
                 {
                     if ((gmp.link == null) || (gmp.link == ""))
                         growl.Notify(notification);

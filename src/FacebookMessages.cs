@@ -83,16 +83,16 @@ namespace FacebookGrowler
                     Logging.Log("Checking a thread");
                     // Joins the names as "Ann and Bob and Cy". This is used only for the log.
                     JsonObject toGroup = (JsonObject)fjo["to"];
-                    JsonArray commentArray = (JsonArray)toGroup["data"];
+                    JsonArray recipients = (JsonArray)toGroup["data"];
 
                     string thisGroup = "";
                     bool first = true;
-                    foreach (JsonObject fromObject in commentArray)
+                    foreach (JsonObject recipient in recipients)
                     {
                         if (!first)
                             thisGroup += " and ";
                         first = false;
-                        thisGroup += fromObject["name"];
+                        thisGroup += recipient["name"];
                     }
 
                     Logging.Log("Examining a thread between " + thisGroup + ".");
@@ -103,12 +103,11 @@ namespace FacebookGrowler
                         JsonObject comments = (JsonObject)fjo["comments"];
                         JsonObject paging = (JsonObject)comments["paging"];
 
-                        var encoded_url = new Dictionary<string, string>();
                         // Only the query string of the paging URL is used. It must contain
                         // __paging_token, or the indexer throws KeyNotFoundException.
-                        encoded_url = GetParams((string)paging["next"]);
+                        var pagingParams = GetParams((string)paging["next"]);
 
-                        string last_id = encoded_url["__paging_token"];
+                        string last_id = pagingParams["__paging_token"];
                         // The token has the form "<threadId>_<n>". With thread "123" and token
                         // "123_7" this gives 7. The number must fit in a short, and values above
                         // 32767 throw.

@@ -48,13 +48,13 @@ namespace FacebookGrowler
                 FacebookClient session = new FacebookClient(FacebookSession._accessToken);
 
                 // Starts empty so a failed request leaves the loop with nothing to do.
-                JsonArray notificationsArray = new JsonArray();
+                JsonArray pokesArray = new JsonArray();
 
                 try
                 {
-                    dynamic myInfo = session.Get(GRAPH_ADDRESS);
+                    dynamic result = session.Get(GRAPH_ADDRESS);
 
-                    notificationsArray = (JsonArray)myInfo["data"];
+                    pokesArray = (JsonArray)result["data"];
                 }
                 catch (FacebookOAuthException foe)
                 {
@@ -67,15 +67,15 @@ namespace FacebookGrowler
                     FacebookGrowler.Logging.Log("Exception. There was a general exception. The error message was '" + e.Message + "'.");
                 }
 
-                foreach (JsonObject notification in notificationsArray)
+                foreach (JsonObject poke in pokesArray)
                 {
                     GrowlMessagePackage pkg = new GrowlMessagePackage();
 
-                    var fromInfo = (JsonObject)notification["from"];
+                    var fromInfo = (JsonObject)poke["from"];
 
                     var fromName = (string)fromInfo["name"];
                     var fromId = (string)fromInfo["id"];
-                    var createdTime = (string)notification["created_time"];
+                    var createdTime = (string)poke["created_time"];
 
                     // The key combines time and sender, for example "1300000000_42", so a repeat
                     // poke by the same person counts as new.
