@@ -295,8 +295,6 @@ namespace FacebookGrowler
                 {
                     pkg.title = "FacebookGrowler Update Available";
                     pkg.message = "There is an update to the " + Application.ProductName + " application.  Please check " + pkg.link + " for details.";
-                    Growl.Connector.CallbackContext callback = new Growl.Connector.CallbackContext(pkg.link);
-  
                     Growler.SendGrowl(pkg);
                 }
 

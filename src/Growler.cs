@@ -112,8 +112,6 @@ namespace FacebookGrowler
         /// </summary>
         public static void RegisterGrowl()
         {
-            string temp = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\FacebookGrowler\Icons\";
-
             Growl.Connector.Application Application = new Growl.Connector.Application(FacebookGrowler.Settings.GetSetting("AppName"));
 
             GrowlConnector growl = new GrowlConnector(
@@ -124,8 +122,8 @@ namespace FacebookGrowler
 
 
             // Name and display name are the same constant for every type.
-            NotificationType techNote = new NotificationType(FacebookNotificationType.NEWS_FEED, FacebookNotificationType.NEWS_FEED);
-            techNote.Icon = Application.Icon;
+            NotificationType fbNewsFeed = new NotificationType(FacebookNotificationType.NEWS_FEED, FacebookNotificationType.NEWS_FEED);
+            fbNewsFeed.Icon = Application.Icon;
             NotificationType fbMessage = new NotificationType(FacebookNotificationType.FACEBOOK_MESSAGE, FacebookNotificationType.FACEBOOK_MESSAGE);
             fbMessage.Icon = Application.Icon;
             NotificationType fbWallPost = new NotificationType(FacebookNotificationType.WALL_POST, FacebookNotificationType.WALL_POST);
@@ -140,7 +138,7 @@ namespace FacebookGrowler
             fbPokes.Icon = Application.Icon;
             // Register everything that we have.
 
-            growl.Register(Application, new NotificationType[] { techNote, fbMessage, fbWallPost, appUpdate, fbNotifications, fbFriendRequest, fbPokes });
+            growl.Register(Application, new NotificationType[] { fbNewsFeed, fbMessage, fbWallPost, appUpdate, fbNotifications, fbFriendRequest, fbPokes });
 
         }
     }
